@@ -89,6 +89,4 @@ internal sealed class _SmallBasicProgram {
             ck = @false;
         }
     }
-    public _SmallBasicProgram() {
-    }
 }
