@@ -8,7 +8,7 @@ internal sealed class _SmallBasicProgram {
     private static Microsoft.SmallBasic.Library.Primitive ck;
     private static Microsoft.SmallBasic.Library.Primitive ddy;
     private static Microsoft.SmallBasic.Library.Primitive deley;
-    private static Microsoft.SmallBasic.Library.Primitive miliseconds;
+    private static Microsoft.SmallBasic.Library.Primitive frames;
     private static Microsoft.SmallBasic.Library.Primitive seconds;
     private static Microsoft.SmallBasic.Library.Primitive player;
     internal static void _Main() {
@@ -31,7 +31,7 @@ internal sealed class _SmallBasicProgram {
         Microsoft.SmallBasic.Library.GraphicsWindow.FontName = ((Microsoft.SmallBasic.Library.Primitive)("맑은 고딕"));
         Microsoft.SmallBasic.Library.GraphicsWindow.FontSize = ((Microsoft.SmallBasic.Library.Primitive)(16d));
         Microsoft.SmallBasic.Library.GraphicsWindow.FontBold = @false;
-        miliseconds = ((Microsoft.SmallBasic.Library.Primitive)(0d));
+        frames = ((Microsoft.SmallBasic.Library.Primitive)(0d));
         seconds = ((Microsoft.SmallBasic.Library.Primitive)(0d));
         Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = ((Microsoft.SmallBasic.Library.Primitive)("#0099FF"));
         player = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Shapes.AddEllipse(((Microsoft.SmallBasic.Library.Primitive)(50d)), ((Microsoft.SmallBasic.Library.Primitive)(50d))), player, ((Microsoft.SmallBasic.Library.Primitive)("name")));
@@ -51,10 +51,10 @@ internal sealed class _SmallBasicProgram {
             if ((Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((fpstick >= fps)))==true) {
                 fpstick = ((Microsoft.SmallBasic.Library.Primitive)(0d));
                 deley += ((Microsoft.SmallBasic.Library.Primitive)(1d));
-                miliseconds += ((Microsoft.SmallBasic.Library.Primitive)(1d));
-                if ((Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((miliseconds >= ((Microsoft.SmallBasic.Library.Primitive)(60d)))))==true) {
+                frames += ((Microsoft.SmallBasic.Library.Primitive)(1d));
+                if ((Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((frames >= ((Microsoft.SmallBasic.Library.Primitive)(60d)))))==true) {
                     seconds += ((Microsoft.SmallBasic.Library.Primitive)(1d));
-                    miliseconds = ((Microsoft.SmallBasic.Library.Primitive)(0d));
+                    frames = ((Microsoft.SmallBasic.Library.Primitive)(0d));
                 }
                 if ((Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((zk == @true)))==true) {
                     player = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((-((Microsoft.SmallBasic.Library.Primitive)(5d))), player, ((Microsoft.SmallBasic.Library.Primitive)("yspeed")));
